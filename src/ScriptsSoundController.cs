@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class ScriptsSoundController : MonoBehaviour
+{
+    public Sprite soundOn;
+    public Sprite soundOff;
+    public Sprite spritePause;
+    public Sprite spritePlay;
+
+    public GameObject _btnPause;
+    bool pause;
+    Animator anim1,anim2;
+    // Use this for initialization
+    void Start()
+    {
+        if (PlayerPrefs.GetInt("music") == 0)
+        {
+            AudioListener.pause = false;
+            PlayerPrefs.SetInt("music", 0);
+            gameObject.GetComponent<Image>().sprite = soundOn;
+        }
+        else
+        {
+            AudioListener.pause = true;
+            PlayerPrefs.SetInt("music", 1);
+            gameObject.GetComponent<Image>().sprite = soundOff;
+        }
+
+        anim1 = gameObject.GetComponent<Animator>();
+        anim2 = _btnPause.GetComponent<Animator>();
+    }
+
+    public void btnSound()
+    {
+        anim1.SetTrigger("click");
+        StartCoroutine(BtnSound());
+    }
+
+    public void btnPause()
+    {
+        anim2.SetTrigger("click");
+        if (!pause)
+        {
+            Debug.Log("a");
+            pause = true;
+            Time.timeScale = 0;
+            _btnPause.GetComponent<Image>().sprite = spritePlay;
+        }
+        else
+        {
+            Debug.Log("b");
+            pause = false;
+            Time.timeScale = 1f;
+            _btnPause.GetComponent<Image>().sprite = spritePause;
+        }
+    }
+    IEnumerator BtnSound()
+    {
+        yield return new WaitForSeconds(.5f);
+        if (PlayerPrefs.GetInt("music") == 0)
+        {
+            AudioListener.pause = true;
+            gameObject.GetComponent<Image>().sprite = soundOff;
+            PlayerPrefs.SetInt("music", 1);
+        }
+        else
+        {
+            AudioListener.pause = false;
+            gameObject.GetComponent<Image>().sprite = soundOn;
+            PlayerPrefs.SetInt("music", 0);
+        }
+    }
+}
