@@ -42,8 +42,9 @@ public class Player
                     return;
                 case "click":
                     GameObject clicked = Find(word[1]);
-                    if (handlers.ContainsKey(clicked))
-                        Engine.Call(handlers[clicked].target, handlers[clicked].method);
+                    (MonoBehaviour target, string method) handler;
+                    if (handlers.TryGetValue(clicked, out handler))
+                        Engine.Call(handler.target, handler.method);
                     else
                         Engine.Send(clicked, "OnMouseDown");
                     break;
@@ -57,8 +58,12 @@ public class Player
                     break;
                 case "show":
                     foreach (GameObject g in Engine.Objects())
-                        if (g.activeInHierarchy && (g.GetComponent<Text>() != null || g.GetComponent<InputField>() != null))
-                            Console.WriteLine(g.name + ": " + (g.GetComponent<Text>() != null ? g.GetComponent<Text>().text : g.GetComponent<InputField>().text));
+                    {
+                        Text text = g.GetComponent<Text>();
+                        InputField input = g.GetComponent<InputField>();
+                        if (g.activeInHierarchy && (text != null || input != null))
+                            Console.WriteLine(g.name + ": " + (text != null ? text.text : input.text));
+                    }
                     return;
                 default:
                     Console.WriteLine("Commands: load SCENE, wait SECONDS, click NAME, type NAME TEXT, key escape, show, quit");
