@@ -18,7 +18,7 @@ public class ScriptsControllerGoogle : MonoBehaviour
 
             string _device_id = SystemInfo.deviceUniqueIdentifier;
             string _decode_level = Base64.Base64Decode(PlayerPrefs.GetString("level"));
-            string subStr = _decode_level.Substring(0, _device_id.Length);
+            string subStr = _decode_level.Length < _device_id.Length ? string.Empty : _decode_level.Substring(0, _device_id.Length);
             if (subStr.Equals(SystemInfo.deviceUniqueIdentifier))
             {
                 string _decode_level1 = _decode_level.Substring(_device_id.Length);

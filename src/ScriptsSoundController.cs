@@ -58,7 +58,7 @@ public class ScriptsSoundController : MonoBehaviour
     }
     IEnumerator BtnSound()
     {
-        yield return new WaitForSeconds(.5f);
+        yield return new WaitForSecondsRealtime(.5f);
         if (PlayerPrefs.GetInt("music") == 0)
         {
             AudioListener.pause = true;

@@ -34,13 +34,13 @@ public class SpawnShootingBalls : MonoBehaviour
     float DurationRotatingBallScaleDouple;
     float DurationShootingBallScaleDouple;
 
-    int _countRotationRules;
-    int _countRotatingBallScaleRules;
-    int _countShootingBallScaleRules;
+    int _countRotationRules = 1;
+    int _countRotatingBallScaleRules = 1;
+    int _countShootingBallScaleRules = 1;
 
     public Button ImageTime;
     float fontSize;
-    int tapCount;
+    int tapCount = 1;
     int timeLeft;
 
     bool showGameOver=false;
@@ -151,13 +151,13 @@ public class SpawnShootingBalls : MonoBehaviour
             countRotatingBallScaleRules = data["RotatingBallScaleRules"].Count;
             if (countRotatingBallScaleRules > 0)
             {
-                RotatingBallScaleRules(countRotatingBallScaleRules);
+                RotatingBallScaleRules(1);
             }
 
             countShootingBallScaleRules = data["ShootingBallScaleRules"].Count;
             if (countShootingBallScaleRules > 0)
             {
-                ShootingBallScaleRules(countShootingBallScaleRules);
+                ShootingBallScaleRules(1);
             }
         }
 
@@ -410,7 +410,7 @@ public class SpawnShootingBalls : MonoBehaviour
 
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("MaxLevel")))
         {
-            int _maxLevel = 1;
+            int _maxLevel = level + 1;
             string encode_maxLevel = Base64.Base64Encode(device_id + _maxLevel.ToString());
             PlayerPrefs.SetString("MaxLevel", encode_maxLevel);
         }
@@ -459,10 +459,7 @@ public class SpawnShootingBalls : MonoBehaviour
             AngleSpeed = data["RotationRules"][tapCount - 1]["AngleSpeed"].AsInt;
 
             bool temp = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
-            if (temp)
-            {
-                IsClockwise = temp;
-            }
+            IsClockwise = temp;
         }
         else
         {
@@ -471,10 +468,7 @@ public class SpawnShootingBalls : MonoBehaviour
             AngleSpeed = data["RotationRules"][tapCount - 1]["AngleSpeed"].AsInt;
 
             bool temp = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
-            if (temp)
-            {
-                IsClockwise = temp;
-            }
+            IsClockwise = temp;
         }
     }
 

@@ -356,6 +356,13 @@ namespace UnityEngine
         }
     }
 
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds)
+        {
+        }
+    }
+
     public class WaitForEndOfFrame
     {
     }
@@ -395,7 +402,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
-        internal static double now;
+        internal static double now, real;
 
         public static float time
         {
@@ -602,9 +609,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all)
                 Call(b, "Update");
             foreach (Routine r in routines.ToList())
-                if (r.frame < frame && (r.wait is WWW ? (r.wait as WWW).Done() : Time.now >= r.until))
+                if (r.frame < frame && (r.wait is WWW ? (r.wait as WWW).Done() : Clock(r.wait) >= r.until))
                     Step(r);
             Time.now += 0.02 * Time.timeScale;
+            Time.real += 0.02;
             Input.held = null;
             if (next != null)
             {
@@ -644,6 +652,11 @@ namespace UnityEngine
             Step(r);
         }
 
+        static double Clock(object wait)
+        {
+            return wait is WaitForSecondsRealtime ? Time.real : Time.now;
+        }
+
         static void Step(Routine r)
         {
             try
@@ -652,7 +665,7 @@ namespace UnityEngine
                 {
                     r.frame = frame;
                     r.wait = r.body.Current;
-                    r.until = Time.now + (r.wait is WaitForSeconds ? (r.wait as WaitForSeconds).seconds : 0);
+                    r.until = Clock(r.wait) + (r.wait is WaitForSeconds ? (r.wait as WaitForSeconds).seconds : 0);
                     return;
                 }
             }

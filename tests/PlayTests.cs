@@ -38,7 +38,7 @@ public class PlayTests : GameTest
         Save("level", 3);
         Play("load GamePlay", "wait 0.5");
         Assert.Equal((60, true), (Spawn.AngleSpeed, Spawn.IsClockwise));
-        Play("wait 2");
+        Play("wait 1");
         Assert.Equal((120, false), (Spawn.AngleSpeed, Spawn.IsClockwise));
         Play("wait 2");
         Assert.Equal((60, true), (Spawn.AngleSpeed, Spawn.IsClockwise));
@@ -49,10 +49,10 @@ public class PlayTests : GameTest
     {
         Save("level", 4);
         Play("load GamePlay");
-        foreach (int speed in new[] { 60, 120, 90, 60 })
+        foreach ((string wait, int speed, bool clockwise) tap in new[] { ("0.5", 120, false), ("0.5", 90, true), ("0.7", 60, true), ("0.5", 120, false) })
         {
-            Play("wait 0.5", "click GameController");
-            Assert.Equal(speed, Spawn.AngleSpeed);
+            Play("wait " + tap.wait, "click GameController");
+            Assert.Equal((tap.speed, tap.clockwise), (Spawn.AngleSpeed, Spawn.IsClockwise));
         }
 
         Save("level", 2);
@@ -103,11 +103,11 @@ public class PlayTests : GameTest
         float angle = circle.eulerAngles.z;
         Play("wait 1");
         Assert.Equal(angle, circle.eulerAngles.z);
+        Play("click btnSound", "wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("music"));
         Play("click btnPause", "wait 0.5");
         Assert.NotEqual(angle, circle.eulerAngles.z);
 
-        Play("click btnSound", "wait 1");
-        Assert.Equal(1, PlayerPrefs.GetInt("music"));
         Assert.DoesNotContain("Sound: shoot", Play("click GameController"));
         Play("click btnSound", "wait 1");
         Assert.Equal(0, PlayerPrefs.GetInt("music"));
