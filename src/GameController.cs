@@ -4,29 +4,29 @@ using UnityEngine.UI;
 public class GameController : MonoBehaviour {
 	
 	public GameObject _spawnShootingBalls;
-	SpawnShootingBalls ScripteSpawnShootingBalls;
+	SpawnShootingBalls scriptSpawnShootingBalls;
 
 	// Use this for initialization
 	void Start () {
-		ScripteSpawnShootingBalls = _spawnShootingBalls.GetComponent <SpawnShootingBalls>();
+		scriptSpawnShootingBalls = _spawnShootingBalls.GetComponent <SpawnShootingBalls>();
 	}
 
 	void OnMouseDown(){
-		if(!ScripteSpawnShootingBalls.gameOver){
+		if(!scriptSpawnShootingBalls.gameOver){
 			ScriptsMusic.scriptsMusic.Shoot();
 			// Reverse the spin only when the shared flag is set. Each shot flips it again.
 			if(SpawnShootingBalls.ChangeDirectionWhenShoot){
-				if(ScripteSpawnShootingBalls.IsClockwise)
-					ScripteSpawnShootingBalls.IsClockwise = false;
+				if(scriptSpawnShootingBalls.IsClockwise)
+					scriptSpawnShootingBalls.IsClockwise = false;
 				else
-					ScripteSpawnShootingBalls.IsClockwise = true;
+					scriptSpawnShootingBalls.IsClockwise = true;
 			}
 			// The tap flag is cleared by the small circle once it reaches the big one.
-			ScripteSpawnShootingBalls.tap = true;
+			scriptSpawnShootingBalls.tap = true;
 		}
 		// This runs even after game over, since it sits outside the gameOver check.
-		if(ScripteSpawnShootingBalls.SwitchRuleWithoutDurationWhenShoot)
-			ScripteSpawnShootingBalls.SwitchRuleWithoutDurationWhenShootMethod();
+		if(scriptSpawnShootingBalls.SwitchRuleWithoutDurationWhenShoot)
+			scriptSpawnShootingBalls.SwitchRuleWithoutDurationWhenShootMethod();
 
 			
 	}

@@ -16,7 +16,7 @@ public class ScriptGetdata : MonoBehaviour
     List<Image> imageAvatar = new List<Image>();
     List<Text> textName = new List<Text>();
     List<Text> textScore = new List<Text>();
-    List<Text> textStt = new List<Text>();
+    List<Text> textRank = new List<Text>();
     public GameObject content;
     float fontSize;
     float imageSize;
@@ -91,8 +91,8 @@ public class ScriptGetdata : MonoBehaviour
         {
             Debug.Log(getdata.text);
             data = getdata.text;
-            string[] abc = new string[] { "cattungnguoi" };
-            Alluser = data.Split(abc, StringSplitOptions.RemoveEmptyEntries);
+            string[] userSeparator = new string[] { "cattungnguoi" };
+            Alluser = data.Split(userSeparator, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < Alluser.Length - 1; i++)
             {
                 string user = Alluser[i];
@@ -112,7 +112,7 @@ public class ScriptGetdata : MonoBehaviour
                 Text[] text = imageAvatar[i].GetComponentsInChildren<Text>();
                 for (int s = 0; s < text.Length; s++)
                 {
-                    textStt.Add(text[0]);
+                    textRank.Add(text[0]);
                     break;
                 }
                 for (int s = 0; s < text.Length; s++)
@@ -144,8 +144,8 @@ public class ScriptGetdata : MonoBehaviour
                     string subStr = decode_maxLevel.Substring(0, device_id.Length);
                     if (subStr.Equals(device_id))
                     {
-                        string decode_maxLevel1 = decode_maxLevel.Substring(device_id.Length);
-                        int maxlevel = int.Parse(decode_maxLevel1);
+                        string maxLevelText = decode_maxLevel.Substring(device_id.Length);
+                        int maxlevel = int.Parse(maxLevelText);
 
                         if (int.Parse(listLeaderBoard[i].Score) < maxlevel)
                         {
@@ -167,8 +167,8 @@ public class ScriptGetdata : MonoBehaviour
                 string subStr = decode_maxLevel.Substring(0, device_id.Length);
                 if (subStr.Equals(device_id))
                 {
-                    string decode_maxLevel1 = decode_maxLevel.Substring(device_id.Length);
-                    int maxlevel = int.Parse(decode_maxLevel1);
+                    string maxLevelText = decode_maxLevel.Substring(device_id.Length);
+                    int maxlevel = int.Parse(maxLevelText);
 
                     StartCoroutine(PostScores(decode_fbId, maxlevel, decode_fbName));
                 }
@@ -182,11 +182,11 @@ public class ScriptGetdata : MonoBehaviour
         loading.SetActive(false);
         for (int i = 0; i < textName.Count; i++)
         {
-            textStt[i].fontSize = (int)(fontSize * 1.7);
+            textRank[i].fontSize = (int)(fontSize * 1.7);
             textName[i].fontSize = (int)(fontSize * 1.7);
             textScore[i].fontSize = (int)(fontSize * 1.9);
 
-            textStt[i].text = (i + 1).ToString();
+            textRank[i].text = (i + 1).ToString();
             textName[i].text = listLeaderBoard[i].Name.ToString();
             textScore[i].text = listLeaderBoard[i].Score.ToString();
         }

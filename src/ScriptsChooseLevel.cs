@@ -42,8 +42,8 @@ public class ScriptsChooseLevel : MonoBehaviour {
 		// values.
 		if(dev_id.Equals(SystemInfo.deviceUniqueIdentifier)){
 			Debug.Log("decode_maxLevel="+base64Decode);
-			string level = base64Decode.Substring(device_id.Length);
-			int maxLevel = int.Parse(level);
+			string maxLevelText = base64Decode.Substring(device_id.Length);
+			int maxLevel = int.Parse(maxLevelText);
 			txtBetweenLevel.text = "1 - "+maxLevel.ToString();
 			txtMaxLevel.text = maxLevel.ToString();
 			
@@ -97,8 +97,8 @@ public class ScriptsChooseLevel : MonoBehaviour {
 			string base64Decode = Base64.Base64Decode(PlayerPrefs.GetString("MaxLevel"));
 			string dev_id = base64Decode.Substring(0,device_id.Length);
 			if(dev_id.Equals(device_id)){
-				string MaxLevel = base64Decode.Substring(device_id.Length);
-				int maxLevel = int.Parse(MaxLevel);
+				string maxLevelText = base64Decode.Substring(device_id.Length);
+				int maxLevel = int.Parse(maxLevelText);
 				// A typed level above the unlocked maximum is cut down to it, e.g. max 7 and typed
 				// 12 gives 7.
 				if(level > maxLevel){

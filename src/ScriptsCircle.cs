@@ -4,25 +4,25 @@ public class ScriptsCircle : MonoBehaviour {
 
 	private GameObject spawnCircle;
 	private GameObject _spawnShootingBalls;
-	SpawnShootingBalls ScripteSpawnShootingBalls;
+	SpawnShootingBalls scriptSpawnShootingBalls;
 
 	// Use this for initialization
 	void Start () {
 		spawnCircle = GameObject.Find ("SpawnCircle");
 		_spawnShootingBalls = GameObject.Find("SpawnBird");
-		ScripteSpawnShootingBalls = _spawnShootingBalls.GetComponent <SpawnShootingBalls>();
+		scriptSpawnShootingBalls = _spawnShootingBalls.GetComponent <SpawnShootingBalls>();
 	}
 	
 	void FixedUpdate () {
 		// Inside FixedUpdate, Time.deltaTime is the fixed step, so AngleSpeed is in degrees per
 		// second.
 		if(gameObject.tag == "circleBig"){
-			if(ScripteSpawnShootingBalls.IsClockwise)
-				transform.Rotate(0,0,Time.deltaTime * ScripteSpawnShootingBalls.AngleSpeed);
+			if(scriptSpawnShootingBalls.IsClockwise)
+				transform.Rotate(0,0,Time.deltaTime * scriptSpawnShootingBalls.AngleSpeed);
 			else
-				transform.Rotate(0,0,Time.deltaTime * ScripteSpawnShootingBalls.AngleSpeed * -1);
+				transform.Rotate(0,0,Time.deltaTime * scriptSpawnShootingBalls.AngleSpeed * -1);
 		}
-		if(ScripteSpawnShootingBalls.tap)
+		if(scriptSpawnShootingBalls.tap)
 			if(transform.tag == "circleSmall"){
 				// The small circle climbs 0.5 units per fixed step until it passes y 0.5.
 				if(transform.position.y > 0.5f)
@@ -32,7 +32,7 @@ public class ScriptsCircle : MonoBehaviour {
 					gameObject.tag = "circleBig";
 					StartCoroutine( GameObject.Find ("SpawnBird").GetComponent <SpawnShootingBalls>().RemoveCount() );
 					// Clearing tap halts all small circles until the next shot.
-					ScripteSpawnShootingBalls.tap = false;
+					scriptSpawnShootingBalls.tap = false;
 				}
 				else
 				{

@@ -21,8 +21,8 @@ public class ScriptsControllerGoogle : MonoBehaviour
             string subStr = _decode_level.Length < _device_id.Length ? string.Empty : _decode_level.Substring(0, _device_id.Length);
             if (subStr.Equals(SystemInfo.deviceUniqueIdentifier))
             {
-                string _decode_level1 = _decode_level.Substring(_device_id.Length);
-                GoogleAnalyticsV3.instance.LogScreen("Level " + _decode_level1);
+                string levelText = _decode_level.Substring(_device_id.Length);
+                GoogleAnalyticsV3.instance.LogScreen("Level " + levelText);
             }
         }
 

@@ -11,7 +11,7 @@ public class ScriptsSoundController : MonoBehaviour
 
     public GameObject _btnPause;
     bool pause;
-    Animator anim1,anim2;
+    Animator animSound,animPause;
     // Use this for initialization
     void Start()
     {
@@ -28,19 +28,19 @@ public class ScriptsSoundController : MonoBehaviour
             gameObject.GetComponent<Image>().sprite = soundOff;
         }
 
-        anim1 = gameObject.GetComponent<Animator>();
-        anim2 = _btnPause.GetComponent<Animator>();
+        animSound = gameObject.GetComponent<Animator>();
+        animPause = _btnPause.GetComponent<Animator>();
     }
 
     public void btnSound()
     {
-        anim1.SetTrigger("click");
+        animSound.SetTrigger("click");
         StartCoroutine(BtnSound());
     }
 
     public void btnPause()
     {
-        anim2.SetTrigger("click");
+        animPause.SetTrigger("click");
         if (!pause)
         {
             Debug.Log("a");

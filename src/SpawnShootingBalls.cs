@@ -31,8 +31,8 @@ public class SpawnShootingBalls : MonoBehaviour
     public bool SwitchRuleWithoutDurationWhenShoot;
     bool isReadRotationRulesLoop;
 
-    float DurationRotatingBallScaleDouple;
-    float DurationShootingBallScaleDouple;
+    float DurationRotatingBallScaleDouble;
+    float DurationShootingBallScaleDouble;
 
     int _countRotationRules = 1;
     int _countRotatingBallScaleRules = 1;
@@ -81,8 +81,8 @@ public class SpawnShootingBalls : MonoBehaviour
         string subStr = decode_level.Substring(0, device_id.Length);
         if (subStr.Equals(SystemInfo.deviceUniqueIdentifier))
         {
-            string decode_level1 = decode_level.Substring(device_id.Length);
-            level = int.Parse(decode_level1);
+            string levelText = decode_level.Substring(device_id.Length);
+            level = int.Parse(levelText);
         }
 
         if (level == 94)
@@ -200,7 +200,7 @@ public class SpawnShootingBalls : MonoBehaviour
             RotatingBallScale = data["RotatingBallScaleRules"][i - 1]["Scale"].AsFloat;
             DurationRotatingBallScale = data["RotatingBallScaleRules"][i - 1]["Duration"].AsFloat;
 
-            DurationRotatingBallScaleDouple = DurationRotatingBallScale * 2;
+            DurationRotatingBallScaleDouble = DurationRotatingBallScale * 2;
             Debug.Log("DurationRotatingBallScale=" + DurationRotatingBallScale);
 
             GameObject[] birds = GameObject.FindGameObjectsWithTag("RotatingBird");
@@ -225,7 +225,7 @@ public class SpawnShootingBalls : MonoBehaviour
             ShootingBallScale = data["ShootingBallScaleRules"][i - 1]["Scale"].AsFloat;
             DurationShootingBallScale = data["ShootingBallScaleRules"][i - 1]["Duration"].AsFloat;
 
-            DurationShootingBallScaleDouple = DurationShootingBallScale * 2;
+            DurationShootingBallScaleDouble = DurationShootingBallScale * 2;
 
             GameObject[] birds = GameObject.FindGameObjectsWithTag("ShootingBird");
             foreach (GameObject bird in birds)
@@ -259,8 +259,8 @@ public class SpawnShootingBalls : MonoBehaviour
                 }
                 if (countRotatingBallScaleRules > 0)
                 {
-                DurationRotatingBallScaleDouple -= Time.deltaTime;
-                    if (DurationRotatingBallScaleDouple <= 0)
+                DurationRotatingBallScaleDouble -= Time.deltaTime;
+                    if (DurationRotatingBallScaleDouble <= 0)
                     {
                         if (_countRotatingBallScaleRules < countRotatingBallScaleRules)
                         {
@@ -276,8 +276,8 @@ public class SpawnShootingBalls : MonoBehaviour
                 }
                 if (countShootingBallScaleRules > 0)
                 {
-                    DurationShootingBallScaleDouple -= Time.deltaTime;
-                    if (DurationShootingBallScaleDouple <= 0)
+                    DurationShootingBallScaleDouble -= Time.deltaTime;
+                    if (DurationShootingBallScaleDouble <= 0)
                     {
                         if (_countShootingBallScaleRules < countShootingBallScaleRules)
                         {
@@ -323,9 +323,9 @@ public class SpawnShootingBalls : MonoBehaviour
         for (int i = 0; i < ShootingBalls; i++)
         {
             yPos -= 0.5f;
-            Vector3 randomTransform = new Vector3(_SpawnBird.transform.position.x, yPos);
+            Vector3 position = new Vector3(_SpawnBird.transform.position.x, yPos);
 
-            Instantiate(circleSmall, randomTransform, Quaternion.identity);
+            Instantiate(circleSmall, position, Quaternion.identity);
         }
     }
 
@@ -344,8 +344,8 @@ public class SpawnShootingBalls : MonoBehaviour
                 _eulerAngles += space;
                 Vector3 eulerAngle = new Vector3(0, 0, _eulerAngles);
 
-                GameObject gameObject = Instantiate(circleBig);
-                gameObject.transform.eulerAngles = eulerAngle;
+                GameObject circle = Instantiate(circleBig);
+                circle.transform.eulerAngles = eulerAngle;
             }
         }
     }
@@ -359,8 +359,8 @@ public class SpawnShootingBalls : MonoBehaviour
             rotatingBallAngles += lstRotatingBallAngles[i];
             Vector3 eulerAngle = new Vector3(0, 0, rotatingBallAngles);
 
-            GameObject gameObject = Instantiate(circleBig);
-            gameObject.transform.eulerAngles = eulerAngle;
+            GameObject circle = Instantiate(circleBig);
+            circle.transform.eulerAngles = eulerAngle;
         }
     }
 
@@ -420,8 +420,8 @@ public class SpawnShootingBalls : MonoBehaviour
             string subStr = decode_maxLevel.Substring(0, device_id.Length);
             if (subStr.Equals(SystemInfo.deviceUniqueIdentifier))
             {
-                string decode_maxLevel1 = decode_maxLevel.Substring(device_id.Length);
-                int maxLevel = int.Parse(decode_maxLevel1);
+                string maxLevelText = decode_maxLevel.Substring(device_id.Length);
+                int maxLevel = int.Parse(maxLevelText);
 
                 if (level + 1 >= maxLevel)
                 {
