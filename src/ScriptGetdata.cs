@@ -149,9 +149,8 @@ public class ScriptGetdata : MonoBehaviour
 
                         if (int.Parse(listLeaderBoard[i].Score) < maxlevel)
                         {
-                            string decode_fbId1 = Base64.Base64Decode(PlayerPrefs.GetString("idFacebook"));
                             string decode_fbName = Base64.Base64Decode(PlayerPrefs.GetString("fbname"));
-                            StartCoroutine(PostScores(decode_fbId1, maxlevel, decode_fbName));
+                            StartCoroutine(PostScores(decode_fbId, maxlevel, decode_fbName));
                         }
                         break;
                     }
@@ -187,8 +186,8 @@ public class ScriptGetdata : MonoBehaviour
             textScore[i].fontSize = (int)(fontSize * 1.9);
 
             textRank[i].text = (i + 1).ToString();
-            textName[i].text = listLeaderBoard[i].Name.ToString();
-            textScore[i].text = listLeaderBoard[i].Score.ToString();
+            textName[i].text = listLeaderBoard[i].Name;
+            textScore[i].text = listLeaderBoard[i].Score;
         }
     }
 }

@@ -65,7 +65,7 @@ public class ScriptsChooseLevel : MonoBehaviour {
 
 	public void btnChooseLevelPlay(){	
 		if(!string.IsNullOrEmpty(inputLevel.text)){
-			animChooseLevel.GetComponent<Animator>().SetTrigger("click");
+			animChooseLevel.SetTrigger("click");
 			// The level is stored in the same id-prefixed encoding. DeSelect is what clamps it to
 			// the unlocked maximum.
 			string str = device_id+inputLevel.text;
@@ -75,7 +75,7 @@ public class ScriptsChooseLevel : MonoBehaviour {
 		}
 	}
 	public void btnBack(){
-		animBack.GetComponent<Animator>().SetTrigger("click");
+		animBack.SetTrigger("click");
 		StartCoroutine(BackHome());
 		 
 	}

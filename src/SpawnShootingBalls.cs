@@ -458,8 +458,7 @@ public class SpawnShootingBalls : MonoBehaviour
             JSONNode data = JSON.Parse(file.text);
             AngleSpeed = data["RotationRules"][tapCount - 1]["AngleSpeed"].AsInt;
 
-            bool temp = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
-            IsClockwise = temp;
+            IsClockwise = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
         }
         else
         {
@@ -467,8 +466,7 @@ public class SpawnShootingBalls : MonoBehaviour
             JSONNode data = JSON.Parse(file.text);
             AngleSpeed = data["RotationRules"][tapCount - 1]["AngleSpeed"].AsInt;
 
-            bool temp = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
-            IsClockwise = temp;
+            IsClockwise = data["RotationRules"][tapCount - 1]["IsClockwise"].AsBool;
         }
     }
 

@@ -126,11 +126,6 @@ namespace UnityEngine
             get { return gameObject.tag; }
         }
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return gameObject.GetComponentsInChildren<T>();
